@@ -1,0 +1,68 @@
+using System.IO;
+
+namespace WordlePC
+{
+    public class DictionaryIterator
+    {
+        // Caveat: if you call Setup() twice, first iterator will have problems!
+        private static byte[] b;
+        private static int blength;
+        private int inpos;
+        
+        public static bool Setup(string path)
+        {
+            try
+            {
+                FileStream f = new FileStream(path, FileMode.Open, FileAccess.Read);
+                blength = (int)f.Length;
+                b = new byte[blength];
+                f.Read(b, 0, blength);
+                f.Close();
+                return true;
+            }
+            catch
+            {
+                return false;
+            }
+        }
+        
+        public DictionaryIterator()
+        {
+            inpos = 0;
+        }
+        
+        // Lowercases in place for speed!
+        public bool Next(ref byte[] word, out int wordlen)
+        {
+            wordlen = 0;
+            byte c;
+            byte lower;
+            int intry = 0;
+            while(inpos < blength)
+            {
+                intry = intry + 1;
+                // Each entry starts with a byte saying how many leading bytes of the previous word
+                // to keep, so the word buffer must carry over between calls.
+                wordlen = b[inpos++];
+                do
+                {
+                    c = b[inpos++];
+                    // Setting bit 0x20 lowercases an ASCII letter; a byte that was already
+                    // lowercase marks the last letter of the entry, which ends the loop.
+                    lower = (byte)(c | (byte)0x20);
+                    word[wordlen++] = lower;
+                }
+                while(c == lower);
+                return (wordlen > 0) ? true : false;
+            }
+            return false;
+        }
+        
+        public int GetProgress()
+        {
+            // Reports the percentage of the file consumed, for example 100 * 2500 / 10000 gives
+            // 25.
+            return (100 * inpos / blength);
+        }
+    }
+}
