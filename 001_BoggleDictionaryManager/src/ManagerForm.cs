@@ -139,6 +139,7 @@ namespace BoggleDictionaryManager
 			// 
 			this.quitItem.Index = 6;
 			this.quitItem.Text = "Quit";
+			this.quitItem.Click += new System.EventHandler(this.quitItem_Click);
 			// 
 			// wordsBox
 			// 
@@ -438,6 +439,11 @@ namespace BoggleDictionaryManager
 		private void clearButton_Click(object sender, System.EventArgs e)
 		{
 			wordsBox.Text = "";
+		}
+
+		private void quitItem_Click(object sender, System.EventArgs e)
+		{
+			Close();
 		}
 	}
 }
