@@ -80,6 +80,17 @@ namespace Tests
 			return null;
 		}
 
+		/// <summary>Clicks the owner's menu item or button of that name and answers its dialogs.</summary>
+		public static ArrayList Click(object owner, string item, params object[] answers)
+		{
+			object o = Get(owner, item);
+			return Answer(delegate
+			{
+				if (o is MenuItem) ((MenuItem)o).PerformClick();
+				else ((Button)o).PerformClick();
+			}, answers);
+		}
+
 		/// <summary>Pumps messages until the condition holds or the time runs out.</summary>
 		public static bool Pump(Func<bool> done, int seconds)
 		{
@@ -96,6 +107,11 @@ namespace Tests
 		{
 			FieldInfo f = o.GetType().GetField(name, Any);
 			return f != null ? f.GetValue(o) : o.GetType().GetProperty(name, Any).GetValue(o, null);
+		}
+
+		public static void Set(object o, string name, object value)
+		{
+			o.GetType().GetField(name, Any).SetValue(o, value);
 		}
 
 		public static object Call(object o, string name, params object[] args)

@@ -33,15 +33,9 @@ namespace Tests
 			set { ((TextBox)Dialogs.Get(form, "wordsBox")).Text = value; }
 		}
 
-		/// <summary>Clicks the named menu item or button and answers its dialogs.</summary>
 		void Click(string item, params object[] answers)
 		{
-			object o = Dialogs.Get(form, item);
-			Dialogs.Answer(delegate
-			{
-				if (o is MenuItem) ((MenuItem)o).PerformClick();
-				else ((Button)o).PerformClick();
-			}, answers);
+			Dialogs.Click(form, item, answers);
 		}
 
 		string Write(string name, byte[] bytes)

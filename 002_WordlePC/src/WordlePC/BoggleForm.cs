@@ -705,6 +705,57 @@ namespace WordlePC
 		}
 
 		/// <summary>
+		/// True when the word can be traced on the board: a path of distinct tiles, each next to
+		/// the one before (diagonals included), whose strings spell the whole word in order.
+		/// </summary>
+		protected bool ContainsWord(ref byte[] word, int wordlen)
+		{
+			bool[,] used = new bool[boggleRound.width, boggleRound.height];
+			for(int y=0; y<boggleRound.height; y++)
+			{
+				for(int x=0; x<boggleRound.width; x++)
+				{
+					if(TraceWord(ref word, wordlen, 0, x, y, used))
+					{
+						return true;
+					}
+				}
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// Spells the word from offset off on, starting with tile (x, y) and going on through its
+		/// unused neighbours. The tiles of the path are marked in used while it is searched.
+		/// </summary>
+		private bool TraceWord(ref byte[] word, int wordlen, int off, int x, int y, bool[,] used)
+		{
+			string letters = boggleRound.letters[x,y];
+			if(used[x,y] || !Matches(ref word, wordlen, off, ref letters))
+			{
+				return false;
+			}
+			off += letters.Length;
+			if(off == wordlen)
+			{
+				return true;
+			}
+			used[x,y] = true;
+			for(int nx=Math.Max(0, x-1); nx<=Math.Min(boggleRound.width-1, x+1); nx++)
+			{
+				for(int ny=Math.Max(0, y-1); ny<=Math.Min(boggleRound.height-1, y+1); ny++)
+				{
+					if(TraceWord(ref word, wordlen, off, nx, ny, used))
+					{
+						return true;
+					}
+				}
+			}
+			used[x,y] = false;
+			return false;
+		}
+
+		/// <summary>
 		/// Builds a filter of every letter pair that can appear next to each other on the current
 		/// board. SearchForSolutions uses it to reject dictionary words cheaply.
 		/// </summary>
@@ -1165,6 +1216,8 @@ namespace WordlePC
 		{
 			practiceRound = true;
 			hourGlass.Value = int.MaxValue;
+			// Like the New Game dialog's practice box, the round no longer runs out.
+			roundEndTime = DateTime.Now.AddSeconds(int.MaxValue);
 			this.Text += " (practice)";
 		}
 		public class DictionaryIndexEntry
