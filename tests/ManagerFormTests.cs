@@ -60,6 +60,10 @@ namespace Tests
 			string path = Write("in.dat", new byte[] { 0, (byte)'A', 0, (byte)'c', (byte)'a', (byte)'T', 3, (byte)'S' });
 			Click("importDatItem", path);
 			Assert.AreEqual("zebra\r\na\r\ncat\r\ncats\r\n", Words);
+			// A last word whose final character has no upper case ends at the end of the file.
+			Words = "";
+			Click("importDatItem", Write("digit.dat", new byte[] { 0, (byte)'A', 1, (byte)'b', (byte)'1' }));
+			Assert.AreEqual("a\r\nab1\r\n", Words);
 		}
 
 		[Test]

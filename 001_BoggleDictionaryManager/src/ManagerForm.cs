@@ -216,7 +216,7 @@ namespace BoggleDictionaryManager
 			if (dr != DialogResult.OK)
 				return;
 
-			FileStream fis = new FileStream(openFileDialog.FileName, FileMode.Open);
+			FileStream fis = new FileStream(openFileDialog.FileName, FileMode.Open, FileAccess.Read);
 			BufferedStream bis = new BufferedStream(fis, 16*1024);
 			StringBuilder word = new StringBuilder();
 			StringBuilder words = new StringBuilder();
@@ -268,51 +268,55 @@ namespace BoggleDictionaryManager
 			if (dr != DialogResult.OK)
 				return;
 
-			FileStream fis = new FileStream(openFileDialog.FileName, FileMode.Open);
+			FileStream fis = new FileStream(openFileDialog.FileName, FileMode.Open, FileAccess.Read);
 			BufferedStream bis = new BufferedStream(fis);
-
-			String lastword = "";
-			StringBuilder word = new StringBuilder(32);
-
-			progressBar.Maximum = (int)bis.Length;
-
-			int count = 0;
-			int length = (int)bis.Length;
-			StringBuilder words = new StringBuilder();
-			int dc = 0;
-
-			while (count < length)
+			try
 			{
-				dc++;
-				if (dc > 10000)
+				String lastword = "";
+				StringBuilder word = new StringBuilder(32);
+
+				progressBar.Maximum = (int)bis.Length;
+
+				int count = 0;
+				int length = (int)bis.Length;
+				StringBuilder words = new StringBuilder();
+				int dc = 0;
+
+				while (count < length)
 				{
-					dc = 0;
-					progressBar.Value = count;
-				}
-				// Reverses the DAT layout: copy the shared prefix from the previous word, then
-				// read letters until an upper-case one, which ends the word and is stored
-				// lower-cased.
-				int common = bis.ReadByte(); 
-				count++;
-				word.Append(lastword.Substring(0, common));
-				char b;
-				do
-				{
-					b = (char)bis.ReadByte();
+					dc++;
+					if (dc > 10000)
+					{
+						dc = 0;
+						progressBar.Value = count;
+					}
+					// Reverses the DAT layout: copy the shared prefix from the previous word, then
+					// read letters until an upper-case one, which ends the word and is stored
+					// lower-cased, or until the end of the file.
+					int common = bis.ReadByte(); 
 					count++;
-					word.Append(Char.ToLower(b));
-				} while (!Char.IsUpper(b));
-				lastword = word.ToString();
-				words.Append(lastword + "\r\n");
-				word.Remove(0, word.Length);
+					word.Append(lastword.Substring(0, common));
+					char b;
+					do
+					{
+						b = (char)bis.ReadByte();
+						count++;
+						word.Append(Char.ToLower(b));
+					} while (!Char.IsUpper(b) && count < length);
+					lastword = word.ToString();
+					words.Append(lastword + "\r\n");
+					word.Remove(0, word.Length);
+				}
+
+				// Appends to the existing list rather than replacing it, so several files can be
+				// merged before FixUp.
+				wordsBox.Text += words.ToString();
 			}
-
-			// Appends to the existing list rather than replacing it, so several files can be
-			// merged before FixUp.
-			wordsBox.Text += words.ToString();
-
-			bis.Close();
-			fis.Close();
+			finally
+			{
+				bis.Close();
+				fis.Close();
+			}
 		}
 
 		private void fixupButton_Click(object sender, System.EventArgs e)
