@@ -35,6 +35,7 @@ namespace Tests
 		[TearDown]
 		public void TearDown()
 		{
+			Control.CheckForIllegalCrossThreadCalls = false;
 			Dialogs.Pump(delegate { return Dialogs.Get(form, "solveThread") == null; }, 30);
 			if (!form.IsDisposed)
 				form.SetEnableRound(false);
@@ -127,6 +128,8 @@ namespace Tests
 		[Test]
 		public void NewGameOfEveryVarietySolvesAndStartsTheBoard()
 		{
+			// The solver's thread must leave the window's controls to the window's own thread.
+			Control.CheckForIllegalCrossThreadCalls = true;
 			for (int i = 0; i < BoggleForm.varieties.Count; i++)
 			{
 				NewGame(i, "", false);
@@ -301,14 +304,27 @@ namespace Tests
 			Assert.AreEqual(int.MaxValue, glass.Value);
 			Dialogs.Pump(delegate { return false; }, 1);
 			Assert.AreEqual(int.MaxValue, glass.Value);
+			// The quick restart's fresh round is scored.
+			Dialogs.Click(form, "endRoundButton", "OK", "OK", "Yes");
+			Assert.IsTrue(Dialogs.Pump(delegate { return Status == "Go!"; }, 60), Status);
 			End();
+			Assert.AreEqual(1, History.Length);
 
 			NewGame(0, "", false);
 			Dialogs.Click(form, "practiceItem");
 			Assert.AreEqual(int.MaxValue, glass.Value);
 			Assert.Greater((DateTime)Get("roundEndTime"), DateTime.Now.AddYears(1));
 			End();
-			Assert.IsEmpty(History);
+			Assert.AreEqual(1, History.Length);
+		}
+
+		[Test]
+		public void HistogramPaintsCaptionsInANarrowControl()
+		{
+			Histogram histogram = new Histogram();
+			histogram.Size = new Size(6, 100);
+			histogram.Add("8+", new double[] { 1, 2 });
+			histogram.DrawToBitmap(new Bitmap(6, 100), new Rectangle(0, 0, 6, 100));
 		}
 
 		[Test]

@@ -137,6 +137,8 @@ namespace WordlePC {
 			// The off-screen bitmap is recreated only when the control size changes, and is drawn
 			// to the screen in one step to avoid flicker.
 			if (bmap == null || bmap.Width != Width || bmap.Height != Height) {
+				if (bmap != null)
+					bmap.Dispose();
 				bmap = new Bitmap(Width, Height);
 			}
 
@@ -162,8 +164,9 @@ namespace WordlePC {
 			// The flash fills a rectangle from half a cell before the first centre across all
 			// cells, behind the bubbles.
 			if (flashColor != Color.Empty) {
-				g.FillRectangle(new SolidBrush(flashColor), marginx - (dx/2), marginy - (dy/2), 
-					dx * round.width, dy * round.height);
+				using (Brush flashBrush = new SolidBrush(flashColor))
+					g.FillRectangle(flashBrush, marginx - (dx/2), marginy - (dy/2), 
+						dx * round.width, dy * round.height);
 			}
 
 			for (int j = 0; j < round.height; j ++) {
@@ -208,6 +211,8 @@ namespace WordlePC {
 							marginy + dy * j -  os.Height / 2);
 					}
 				}
+				f1.Dispose();
+				f2.Dispose();
 
 			}
 			else {
@@ -221,6 +226,7 @@ namespace WordlePC {
 				g.DrawString(s, f, blackBrush, 
 					marginx + (dx * (round.width-1)) / 2 - os.Width / 2, 
 					marginy + (dy * (round.height-1)) / 2 - os.Height / 2);
+				f.Dispose();
 			}
 
 			e.Graphics.DrawImage(bmap, 0, 0);

@@ -497,8 +497,6 @@ namespace WordlePC
 
 		private void FindSolutionsThreadProc()
 		{
-			hourGlass.Maximum = 10;
-			hourGlass.Value = 0;
 			// This runs on the worker thread. The solution list is replaced as a whole instead of
 			// being edited in place.
 			solutions = SearchForSolutions();
@@ -523,6 +521,8 @@ namespace WordlePC
 			statusLabel.Text = "Creating new puzzle...";
 
 
+			hourGlass.Maximum = 10;
+			hourGlass.Value = 0;
 			solveThread = new Thread(new ThreadStart(FindSolutionsThreadProc));
 			findSolutionsStartTime = DateTime.Now;
 			solveThread.Priority = ThreadPriority.BelowNormal;
@@ -548,7 +548,7 @@ namespace WordlePC
 			enteredWord.Focus();
 			statusLabel.Text = "Go!";
 			this.Text = "Wordle " + boggleRound.gametype.getPrettyName() +
-					" #" + boggleRound.seed;
+					" #" + boggleRound.seed + (practiceRound ? " (practice)" : "");
 
 		}
 
@@ -623,6 +623,7 @@ namespace WordlePC
 			if(result == DialogResult.Yes)
 			{
 				SetEnableRound(false);
+				practiceRound = false;
 				boggleRound = boggleRound.gametype.makeRound();
 				StartNewGame();
 			}
@@ -1079,7 +1080,12 @@ namespace WordlePC
 
 		private void BoggleForm_Load(object sender, System.EventArgs e)
 		{
-		
+			// Cancelling the dictionary search called Application.Exit before any message loop
+			// ran, so the window closes as soon as it opens.
+			if(!newItem.Enabled)
+			{
+				BeginInvoke(new MethodInvoker(Close));
+			}
 		}
 		
 		private void runTestItem_Click(object sender, System.EventArgs e)

@@ -294,16 +294,16 @@ namespace WordlePC {
                                     string variantfilter, Color c) {
             Graphics g = Graphics.FromImage(bmap);
             Pen cpen = new Pen(c);
+            Pen cpen2 = new Pen(Color.FromArgb(64, cpen.Color));
+            StreamReader sr = null;
             try {
                 // The file is opened again for every filter, so several filters read it several
                 // times per redraw.
-                StreamReader sr =
-                    new StreamReader(@"wordle_history.txt");
+                sr = new StreamReader(@"wordle_history.txt");
                 if (sr == null)
                     return;
                 string line;
                 char[] delim = { (char)' ' };
-                Pen cpen2 = new Pen(Color.FromArgb(64, cpen.Color));
                 while ((line = sr.ReadLine()) != null) {
                     string ll = line;
                     // A usable line has at least six space-separated fields: short variety name,
@@ -335,7 +335,6 @@ namespace WordlePC {
                         g.DrawRectangle(cpen2, x, y-1, 1, 3);
                     }
                 }
-                sr.Close();
                 // The last game is circled in red on each pass; a negative maximum means there is
                 // no last game to mark.
                 if (lastGameMax >= 0) {
@@ -347,12 +346,18 @@ namespace WordlePC {
                 }
 
                 g.DrawRectangle(blackPen, 0, 0, bmap.Width - 1, bmap.Height - 1);
-                g.Dispose();
                 historyPicture.Invalidate();
             }
             catch (Exception e) {
                 MessageBox.Show("Couldn't open history file " + e,
                                 "Wordle");
+            }
+            finally {
+                if (sr != null)
+                    sr.Close();
+                g.Dispose();
+                cpen.Dispose();
+                cpen2.Dispose();
             }
         }
 
@@ -371,6 +376,8 @@ namespace WordlePC {
             // A minimized window sizes the picture box to zero, and a bitmap cannot be made with
             // zero width or height.
             if (historyPicture.Width == 0 || historyPicture.Height == 0) return;
+            if (bmap != null)
+                bmap.Dispose();
             bmap = new Bitmap(historyPicture.Width, historyPicture.Height);
             Graphics g = Graphics.FromImage(bmap);
             g.FillRectangle(whiteBrush, 0, 0, historyPicture.Width, historyPicture.Height);

@@ -96,8 +96,8 @@ namespace WordlePC
                                       columnNames[i].ToString().Length);
          }
          // The caption font is two thirds of the smaller of the caption band and the per-letter
-         // width; with no caption longer than zero characters this divides by zero.
-         int fontsize = Math.Min(TextHeight*2/3, columnWidth/biggestCaption*2/3);
+         // width, and at least 1; with no caption longer than zero characters this divides by zero.
+         int fontsize = Math.Max(1, Math.Min(TextHeight*2/3, columnWidth/biggestCaption*2/3));
          Font f = new Font(FontFamily.GenericSansSerif, fontsize);
 
          // Draw each column
@@ -147,6 +147,7 @@ namespace WordlePC
                                   divHeight*i);
          }
          e.Graphics.DrawRectangle(blackPen, 0, 0, Width-1, Height-1);
+         f.Dispose();
       }
    }
 }
