@@ -20,14 +20,7 @@ namespace WordlePC {
 		private ArrayList wordTrace;
 
 		public delegate bool WordTracedEvent(string word);
-		private WordTracedEvent f = null;
-
-		public event WordTracedEvent WordTraced {
- 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
-                        add { f = f + value; }
- 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
-                        remove { f -= value; }
-		}
+		public event WordTracedEvent WordTraced;
 		
 		/// <summary> 
 		/// Required designer variable.
@@ -36,10 +29,10 @@ namespace WordlePC {
 
 		public static Brush blackBrush = new SolidBrush(Color.Black);
 		public static Brush whiteBrush = new SolidBrush(Color.White);
-		public static Brush redBrush = new SolidBrush(Color.MediumSeaGreen);
+		public static Brush traceBrush = new SolidBrush(Color.MediumSeaGreen);
 		public static Brush aquaBrush = new SolidBrush(Color.Aqua);
 		public static Pen blackPen = new Pen(Color.Black);
-		public static Pen redPen = new Pen(Color.MediumSeaGreen);
+		public static Pen tracePen = new Pen(Color.MediumSeaGreen);
 
 		protected System.Threading.Timer timer;
 
@@ -172,7 +165,7 @@ namespace WordlePC {
 			for (int j = 0; j < round.height; j ++) {
 				for (int i = 0; i < round.width; i ++) {
 					if (wordTrace.Contains(new Point(i,j)))
-						g.FillEllipse(redBrush, marginx - (bubblediameter / 2) + dx * i, marginy - (bubblediameter / 2) + dy * j, 
+						g.FillEllipse(traceBrush, marginx - (bubblediameter / 2) + dx * i, marginy - (bubblediameter / 2) + dy * j, 
 							bubblediameter, bubblediameter);
 					else
 						g.FillEllipse(aquaBrush, marginx - (bubblediameter / 2) + dx * i, marginy - (bubblediameter / 2) + dy * j, 
@@ -187,15 +180,15 @@ namespace WordlePC {
 				Point a = new Point(marginx + dx * p1.X, marginy + dy * p1.Y);
 				Point b = new Point(marginx + dx * p0.X, marginy + dy * p0.Y);
 				
-				g.DrawLine(redPen, a.X, a.Y, b.X, b.Y);
+				g.DrawLine(tracePen, a.X, a.Y, b.X, b.Y);
 			}
 
 			if (!paused) {
 				
 				int smallest = Math.Min(dx, dy);
 
-				Font f1 = new Font(FontFamily.GenericMonospace, (float)(smallest * 3 / 4), FontStyle.Regular);
-				Font f2 = new Font(FontFamily.GenericMonospace, (float)(smallest * 3 / 5), FontStyle.Regular);
+				Font f1 = new Font(FontFamily.GenericMonospace, smallest * 3 / 4, FontStyle.Regular);
+				Font f2 = new Font(FontFamily.GenericMonospace, smallest * 3 / 5, FontStyle.Regular);
 
 				for (int j = 0; j < round.height; j ++) {
 					for (int i = 0; i < round.width; i ++) {
@@ -221,7 +214,7 @@ namespace WordlePC {
 				// not drawn while paused so the board cannot be read.
 				int smallest = dx * round.width / s.Length;
 
-				Font f = new Font(FontFamily.GenericMonospace, (float)(smallest * 9 / 10), FontStyle.Bold | FontStyle.Italic);
+				Font f = new Font(FontFamily.GenericMonospace, smallest * 9 / 10, FontStyle.Bold | FontStyle.Italic);
 				SizeF os = e.Graphics.MeasureString(s, f);
 				g.DrawString(s, f, blackBrush, 
 					marginx + (dx * (round.width-1)) / 2 - os.Width / 2, 
@@ -238,13 +231,13 @@ namespace WordlePC {
 		}
 
 		private void FindNearestLetter(int mousex, int mousey, out int letterx, out int lettery) {
-			letterx = (int)Math.Round((double)(mousex - marginx) / (double)dx);
+			letterx = (int)Math.Round((double)(mousex - marginx) / dx);
 			// Rounding picks the nearest tile centre; the result may fall outside the grid and is
 			// rejected below.
-			lettery = (int)Math.Round((double)(mousey - marginy) / (double)dy);
+			lettery = (int)Math.Round((double)(mousey - marginy) / dy);
 
-			int gridx = (int)letterx * dx + marginx;
-			int gridy = (int)lettery * dy + marginy;
+			int gridx = letterx * dx + marginx;
+			int gridy = lettery * dy + marginy;
 
 			// A hit counts only inside the bubble radius; presses in the gaps between bubbles
 			// select nothing, so diagonal drags do not pick up side tiles.
@@ -327,8 +320,8 @@ namespace WordlePC {
 
 			// Subscribers get the concatenated tile strings; their bool result is ignored and the
 			// trace is always cleared afterwards.
-			if (f != null) {
-				f(sb.ToString());
+			if (WordTraced != null) {
+				WordTraced(sb.ToString());
 			}
 
 			wordTrace = new ArrayList();
