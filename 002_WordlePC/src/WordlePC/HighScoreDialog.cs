@@ -102,7 +102,7 @@ namespace WordlePC {
             Redraw();
         }
 
-        protected override void Dispose(System.Boolean disposing) {
+        protected override void Dispose(bool disposing) {
             base.Dispose(disposing);
         }
 
@@ -142,7 +142,7 @@ namespace WordlePC {
             this.clearButton.Size = new System.Drawing.Size(48, 20);
             this.clearButton.TabIndex = 5;
             this.clearButton.Text = "Clear";
-            this.clearButton.Click += new System.EventHandler(this.clearButton_Click_1);
+            this.clearButton.Click += new System.EventHandler(this.clearButton_Click);
             // 
             // variantBox
             // 
@@ -172,7 +172,7 @@ namespace WordlePC {
             this.addButton.Size = new System.Drawing.Size(40, 20);
             this.addButton.TabIndex = 6;
             this.addButton.Text = "Add";
-            this.addButton.Click += new System.EventHandler(this.addButton_Click_1);
+            this.addButton.Click += new System.EventHandler(this.addButton_Click);
             // 
             // historyPicture
             // 
@@ -299,18 +299,17 @@ namespace WordlePC {
             try {
                 // The file is opened again for every filter, so several filters read it several
                 // times per redraw.
-                sr = new StreamReader(@"wordle_history.txt");
+                sr = new StreamReader(BoggleForm.HISTORYPATH);
                 if (sr == null)
                     return;
                 string line;
-                char[] delim = { (char)' ' };
+                char[] delim = { ' ' };
                 while ((line = sr.ReadLine()) != null) {
-                    string ll = line;
                     // A usable line has at least six space-separated fields: short variety name,
                     // two fields that are parsed but not used, score, possible points, then user.
-                    string[] sl = ll.Split(delim);
+                    string[] sl = line.Split(delim);
                     if (sl.Length >= 6) {
-                        int variety = int.Parse(sl[1]); // unused
+                        int seed = int.Parse(sl[1]); // unused
                         long datetime = long.Parse(sl[2]); // unused
                         int computerscore = int.Parse(sl[3]);
                         int possiblepoints = int.Parse(sl[4]);
@@ -388,7 +387,7 @@ namespace WordlePC {
             Invalidate();
         }
 
-        private void addButton_Click_1(object sender, System.EventArgs e) {
+        private void addButton_Click(object sender, System.EventArgs e) {
             string v = "*";
             // We need to convert between pretty name and short name
             if (variantBox.Text == "*") {
@@ -411,7 +410,7 @@ namespace WordlePC {
             Redraw();
         }
 
-        private void clearButton_Click_1(object sender, System.EventArgs e) {
+        private void clearButton_Click(object sender, System.EventArgs e) {
             Graphics g = Graphics.FromImage(bmap);
             g.FillRectangle(whiteBrush, 0, 0, bmap.Width, bmap.Height);
             g.DrawRectangle(blackPen, 0, 0, bmap.Width - 1, bmap.Height - 1);
