@@ -788,10 +788,10 @@ namespace WordlePC
 						{
 							letter = boggleRound.letters[x,y][i];
 							letter = Char.ToLower(letter);
-							pair = (pair<<8) ^ (int)letter;
+							pair = (pair<<8) ^ letter;
 						}
 						ib.Set(pair);
-						ch = (int)letter;
+						ch = letter;
 					}
 					else
 					{
@@ -799,7 +799,7 @@ namespace WordlePC
 						// pairs always start from that tile's first letter.
 						letter = boggleRound.letters[x,y][0];
 						letter = Char.ToLower(letter);
-						ch = (int)letter;
+						ch = letter;
 					}
 					
 					// The neighbour window is clamped to the board, so an edge tile has 5
@@ -821,7 +821,7 @@ namespace WordlePC
 								letter = boggleRound.letters[dx,dy][0];
 								letter = char.ToLower(letter);
 								
-								pair = (pair<<8) ^ (int)letter;
+								pair = (pair<<8) ^ letter;
 								ib.Set(pair);
 							}
 						}
@@ -845,7 +845,7 @@ namespace WordlePC
 				{
 					// The bytes are used as they are, with no case folding. This matches the
 					// lower-case keys above only if the dictionary bytes are already lower case.
-					pair = (pair<<8) ^ (int)word[j+k];
+					pair = (pair<<8) ^ word[j+k];
 				}
 				if(!ib.Get(pair))
 				{

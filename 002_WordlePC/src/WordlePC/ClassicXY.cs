@@ -15,8 +15,7 @@ namespace WordlePC
             // rebuilds the same letters.
             Random rnd = new Random((int)DateTime.Now.Ticks);
             int seed = rnd.Next();
-            GameRound g = makeRound(seed);
-            return g;
+            return makeRound(seed);
         }
         
         public abstract string getPrettyName();

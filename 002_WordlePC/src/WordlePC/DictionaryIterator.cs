@@ -5,8 +5,8 @@ namespace WordlePC
     public class DictionaryIterator
     {
         // Caveat: if you call Setup() twice, first iterator will have problems!
-        private static byte[] b;
-        private static int blength;
+        private static byte[] data;
+        private static int dataLength;
         private int inpos;
         
         public static bool Setup(string path)
@@ -14,9 +14,9 @@ namespace WordlePC
             try
             {
                 FileStream f = new FileStream(path, FileMode.Open, FileAccess.Read);
-                blength = (int)f.Length;
-                b = new byte[blength];
-                f.Read(b, 0, blength);
+                dataLength = (int)f.Length;
+                data = new byte[dataLength];
+                f.Read(data, 0, dataLength);
                 f.Close();
                 return true;
             }
@@ -37,23 +37,21 @@ namespace WordlePC
             wordlen = 0;
             byte c;
             byte lower;
-            int intry = 0;
-            while(inpos < blength)
+            while(inpos < dataLength)
             {
-                intry = intry + 1;
                 // Each entry starts with a byte saying how many leading bytes of the previous word
                 // to keep, so the word buffer must carry over between calls.
-                wordlen = b[inpos++];
+                wordlen = data[inpos++];
                 do
                 {
-                    c = b[inpos++];
-                    // Setting bit 0x20 lowercases an ASCII letter; a byte that was already
-                    // lowercase marks the last letter of the entry, which ends the loop.
-                    lower = (byte)(c | (byte)0x20);
+                    c = data[inpos++];
+                    // Setting bit 0x20 lowercases an ASCII letter; an upper-case byte marks the
+                    // last letter of the entry, which ends the loop.
+                    lower = (byte)(c | 0x20);
                     word[wordlen++] = lower;
                 }
                 while(c == lower);
-                return (wordlen > 0) ? true : false;
+                return wordlen > 0;
             }
             return false;
         }
@@ -62,7 +60,7 @@ namespace WordlePC
         {
             // Reports the percentage of the file consumed, for example 100 * 2500 / 10000 gives
             // 25.
-            return (100 * inpos / blength);
+            return (100 * inpos / dataLength);
         }
     }
 }
