@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Text;
-using System.Security.Cryptography;
 
 namespace WordlePC
 {
@@ -40,11 +39,11 @@ namespace WordlePC
 
             string[,] letters;
             int charsused;
-            int ignoredlastround;
+            int wordsPlaced;
             int select_x;
             int select_y;
-            string word2;
-            bool ignoreround;
+            string pickedWord;
+            bool wordPlaced;
             int i;
             int newselect_x;
             int newselect_y;
@@ -55,7 +54,7 @@ namespace WordlePC
             {
                 letters = new string[width, height];
                 charsused = 0;
-                ignoredlastround = 0;
+                wordsPlaced = 0;
 
                 // Words are laid down until the number of placed letters reaches the cell count;
                 // each placement fills one empty cell, so charsused never exceeds width * height.
@@ -64,11 +63,11 @@ namespace WordlePC
                     select_x = r1.Next(width);
                     select_y = r1.Next(height);
 
-                    word2 = (string)wordlist[r1.Next(wordlist.Count)];
+                    pickedWord = (string)wordlist[r1.Next(wordlist.Count)];
 
-                    ignoreround = true;
+                    wordPlaced = true;
 
-                    for (i = 0; i < word2.Length; i++)
+                    for (i = 0; i < pickedWord.Length; i++)
                     {
                         /* find some random space nearby */
                         retrycount = 0;
@@ -87,7 +86,7 @@ namespace WordlePC
                                 select_y = newselect_y;
 
 
-                                letters[select_x, select_y] = "" + word2[i];
+                                letters[select_x, select_y] = "" + pickedWord[i];
                                 charsused++;
                                 placed = true;
                                 break;
@@ -97,14 +96,14 @@ namespace WordlePC
                         } while (retrycount < 20);
 
                         if (!placed)
-                            ignoreround = false;
+                            wordPlaced = false;
                     }
-                    // ignoredlastround counts only the words whose letters were all placed.
-                    if (ignoreround)
-                        ignoredlastround++;
+                    // wordsPlaced counts only the words whose letters were all placed.
+                    if (wordPlaced)
+                        wordsPlaced++;
                 }
 
-            } while (ignoredlastround < (width * height) / 9); /* try and regenerate the whole block again if there's too much gap */
+            } while (wordsPlaced < (width * height) / 9); /* try and regenerate the whole block again if there's too much gap */
 
             WordsmithRound gr = new WordsmithRound(this, width, height, letters, seed);
 
