@@ -11,7 +11,7 @@ namespace BoggleDictionaryManager
 	{
 		private System.Windows.Forms.Label label1;
 		private System.Windows.Forms.MainMenu mainMenu;
-		private System.Windows.Forms.MenuItem menuItem1;
+		private System.Windows.Forms.MenuItem fileItem;
 		private System.Windows.Forms.MenuItem menuItem6;
 		private System.Windows.Forms.MenuItem menuItem7;
 		private System.Windows.Forms.MenuItem importTextItem;
@@ -59,7 +59,7 @@ namespace BoggleDictionaryManager
 		{
 			this.label1 = new System.Windows.Forms.Label();
 			this.mainMenu = new System.Windows.Forms.MainMenu();
-			this.menuItem1 = new System.Windows.Forms.MenuItem();
+			this.fileItem = new System.Windows.Forms.MenuItem();
 			this.importTextItem = new System.Windows.Forms.MenuItem();
 			this.importDatItem = new System.Windows.Forms.MenuItem();
 			this.saveDatItem = new System.Windows.Forms.MenuItem();
@@ -86,12 +86,12 @@ namespace BoggleDictionaryManager
 			// mainMenu
 			// 
 			this.mainMenu.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
-																					 this.menuItem1});
+																					 this.fileItem});
 			// 
-			// menuItem1
+			// fileItem
 			// 
-			this.menuItem1.Index = 0;
-			this.menuItem1.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
+			this.fileItem.Index = 0;
+			this.fileItem.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
 																					  this.importTextItem,
 																					  this.importDatItem,
 																					  this.menuItem6,
@@ -99,7 +99,7 @@ namespace BoggleDictionaryManager
 																					  this.saveDatItem,
 																					  this.menuItem7,
 																					  this.quitItem});
-			this.menuItem1.Text = "File";
+			this.fileItem.Text = "File";
 			// 
 			// importTextItem
 			// 

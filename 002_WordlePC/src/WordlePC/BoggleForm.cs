@@ -11,7 +11,7 @@ namespace WordlePC
 {
 	public partial class BoggleForm : System.Windows.Forms.Form
 	{
-		private System.Windows.Forms.MenuItem menuItem1;
+		private System.Windows.Forms.MenuItem fileItem;
 		private System.Windows.Forms.MenuItem menuItem4;
 		private System.Windows.Forms.MenuItem quitItem;
 		private System.Windows.Forms.ListBox foundWordsBox;
@@ -23,7 +23,7 @@ namespace WordlePC
 
 		public GameRound boggleRound;
 		protected ArrayList solutions;
-		private System.Windows.Forms.MenuItem menuItem2;
+		private System.Windows.Forms.MenuItem helpItem;
 		private System.Windows.Forms.MenuItem aboutItem;
 		private System.Windows.Forms.MenuItem helpScoringItem;
 		private System.Windows.Forms.Label minWordLengthLabel;
@@ -34,7 +34,7 @@ namespace WordlePC
 		private System.Windows.Forms.MenuItem highscoreItem;
 		private System.Windows.Forms.Label playerLabel;
 		private System.Windows.Forms.MenuItem editPlayersItem;
-		private System.Windows.Forms.MenuItem playersItem;
+		private System.Windows.Forms.MenuItem optionsItem;
 		private System.ComponentModel.IContainer components;
 		private System.Windows.Forms.Label label1;
 		private System.Windows.Forms.Label label2;
@@ -147,15 +147,15 @@ namespace WordlePC
 			this.components = new System.ComponentModel.Container();
 			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(BoggleForm));
 			this.mainMenu = new System.Windows.Forms.MainMenu();
-			this.menuItem1 = new System.Windows.Forms.MenuItem();
+			this.fileItem = new System.Windows.Forms.MenuItem();
 			this.newItem = new System.Windows.Forms.MenuItem();
 			this.menuItem4 = new System.Windows.Forms.MenuItem();
 			this.highscoreItem = new System.Windows.Forms.MenuItem();
 			this.menuItem5 = new System.Windows.Forms.MenuItem();
 			this.quitItem = new System.Windows.Forms.MenuItem();
-			this.playersItem = new System.Windows.Forms.MenuItem();
+			this.optionsItem = new System.Windows.Forms.MenuItem();
 			this.editPlayersItem = new System.Windows.Forms.MenuItem();
-			this.menuItem2 = new System.Windows.Forms.MenuItem();
+			this.helpItem = new System.Windows.Forms.MenuItem();
 			this.aboutItem = new System.Windows.Forms.MenuItem();
 			this.helpScoringItem = new System.Windows.Forms.MenuItem();
 			this.foundWordsBox = new System.Windows.Forms.ListBox();
@@ -177,20 +177,20 @@ namespace WordlePC
 			// mainMenu
 			// 
 			this.mainMenu.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
-																					  this.menuItem1,
-																					  this.playersItem,
-																					  this.menuItem2});
+																					  this.fileItem,
+																					  this.optionsItem,
+																					  this.helpItem});
 			// 
-			// menuItem1
+			// fileItem
 			// 
-			this.menuItem1.Index = 0;
-			this.menuItem1.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
+			this.fileItem.Index = 0;
+			this.fileItem.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
 																					  this.newItem,
 																					  this.menuItem4,
 																					  this.highscoreItem,
 																					  this.menuItem5,
 																					  this.quitItem});
-			this.menuItem1.Text = "&File";
+			this.fileItem.Text = "&File";
 			// 
 			// newItem
 			// 
@@ -221,13 +221,13 @@ namespace WordlePC
 			this.quitItem.Text = "E&xit";
 			this.quitItem.Click += new System.EventHandler(this.quitItem_Click);
 			// 
-			// playersItem
+			// optionsItem
 			// 
-			this.playersItem.Index = 1;
-			this.playersItem.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
+			this.optionsItem.Index = 1;
+			this.optionsItem.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
 																						this.editPlayersItem,
 																						this.practiceItem});
-			this.playersItem.Text = "&Options";
+			this.optionsItem.Text = "&Options";
 			// 
 			// editPlayersItem
 			// 
@@ -235,13 +235,13 @@ namespace WordlePC
 			this.editPlayersItem.Text = "&Edit Player List...";
 			this.editPlayersItem.Click += new System.EventHandler(this.editPlayersItem_Click);
 			// 
-			// menuItem2
+			// helpItem
 			// 
-			this.menuItem2.Index = 2;
-			this.menuItem2.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
+			this.helpItem.Index = 2;
+			this.helpItem.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
 																					  this.aboutItem,
 																					  this.helpScoringItem});
-			this.menuItem2.Text = "&Help";
+			this.helpItem.Text = "&Help";
 			// 
 			// aboutItem
 			// 
@@ -320,7 +320,7 @@ namespace WordlePC
 			this.playerLabel.Size = new System.Drawing.Size(123, 16);
 			this.playerLabel.TabIndex = 0;
 			this.playerLabel.Text = "Player: Robin";
-			this.playerLabel.ParentChanged += new System.EventHandler(this.label1_ParentChanged);
+			this.playerLabel.ParentChanged += new System.EventHandler(this.playerLabel_ParentChanged);
 			// 
 			// label1
 			// 
@@ -965,7 +965,7 @@ namespace WordlePC
 
 		}
 
-		private void label1_ParentChanged(object sender, System.EventArgs e)
+		private void playerLabel_ParentChanged(object sender, System.EventArgs e)
 		{
 			
 		}
