@@ -560,39 +560,39 @@ namespace WordlePC
 			hourGlassUpdateTimer.Enabled = false;
 			SetEnableRound(false);
 			int score = 0;
-			int maxscore = 0;
+			int missedScore = 0;
 			foreach(string s in foundWordsBox.Items)
 			{
 				score += boggleRound.gametype.pointsForWord(s);
 			}
-			// maxscore here holds only the points of missed words. The full total is score +
-			// maxscore.
+			// missedScore holds only the points of missed words. The full total is score +
+			// missedScore.
 			foreach(string s in solutions)
 			{
 				if(!foundWordsBox.Items.Contains(s))
 				{
-					maxscore += boggleRound.gametype.pointsForWord(s);
+					missedScore += boggleRound.gametype.pointsForWord(s);
 				}
 			}
 
-			statusLabel.Text = "Game Over: " + score + "/" + (score+maxscore) + " points";
+			statusLabel.Text = "Game Over: " + score + "/" + (score+missedScore) + " points";
 
-			ArrayList al = new ArrayList();
+			ArrayList found = new ArrayList();
 			foreach(string s  in foundWordsBox.Items)
 			{
-				al.Add(s);
+				found.Add(s);
 			}
-			al.Sort();
+			found.Sort();
 			ArrayList missed = new ArrayList();
 			foreach(string s in solutions)
 			{
-				if(!al.Contains(s))
+				if(!found.Contains(s))
 				{
 					missed.Add(s);
 				}
 			}
 			lastGameScore = score;
-			lastGameMax = score+maxscore;
+			lastGameMax = score+missedScore;
 			// Write history
 			if(!practiceRound)
 			{
@@ -612,7 +612,7 @@ namespace WordlePC
 					MessageBox.Show("Error writing history!");
 				}
 			}
-			ScoringDialog sd = new ScoringDialog(boggleRound, al, missed, score, score+maxscore);
+			ScoringDialog sd = new ScoringDialog(boggleRound, found, missed, score, score+missedScore);
 			sd.ShowDialog();
 			sd.Dispose();
 			DialogResult result = MessageBox.Show(

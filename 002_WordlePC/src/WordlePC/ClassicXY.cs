@@ -55,12 +55,12 @@ namespace WordlePC
             Random rnd = new Random(seed);
             // Letters repeat in proportion to how often they should be drawn, so each grid cell
             // picks one position uniformly from this pool.
-            string l = "AAAAAAAABBBCCCDDDDEEEEEEEEEEFFGGGHHHIIIIIIIJKKLLLLLMMMNNNNNOOOOOOPPPQRRRRSSSSSTTTTTUUUUVVWWXYYYZ";
+            string letterbag = "AAAAAAAABBBCCCDDDDEEEEEEEEEEFFGGGHHHIIIIIIIJKKLLLLLMMMNNNNNOOOOOOPPPQRRRRSSSSSTTTTTUUUUVVWWXYYYZ";
             for(int j = 0; j < height; j++)
             {
                 for(int i = 0; i < width; i++)
                 {
-                    char x = l[rnd.Next(l.Length)];
+                    char x = letterbag[rnd.Next(letterbag.Length)];
                     // A drawn Q is stored as the two-letter cell "Qu", which is why cells are
                     // strings rather than chars.
                     if (x == 'Q')
